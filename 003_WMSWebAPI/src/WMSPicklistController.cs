@@ -1,10 +1,8 @@
 using System.Web.Http;
 using WMSWebAPI.Results;
-using Fensanix.Sbo.Logex.Shared.DataObjects;
+using Produmex.Sbo.Logex.Shared.DataObjects;
 using Swashbuckle.Swagger.Annotations;
 using WMSBLL;
-using WMSWebAPI.Attributes;
-using WMSWebAPI.Common;
 
 namespace WMSWebAPI
 {

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Produmex.Sbo.Logex.Shared.DataObjects;
 using Swashbuckle.Swagger.Annotations;
 using System.Web.Http;

@@ -1,9 +1,7 @@
 using System.Web.Http;
-using Fensanix.Sbo.Logex.Shared.DataObjects;
+using Produmex.Sbo.Logex.Shared.DataObjects;
 using Swashbuckle.Swagger.Annotations;
 using WMSBLL;
-using WMSWebAPI.Attributes;
-using WMSWebAPI.Common;
 using WMSWebAPI.Results;
 
 namespace WMSWebAPI

@@ -1,6 +1,6 @@
 using BxServiceBrokerWebAPIBase;
 using BxServiceLib.Configuration;
-using Microsoft.Practices.Unity;
+using Unity;
 using NLog;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using BxLibCore;
 using BxServiceBroker;
-using BxServiceLib;
 using BxServiceLib.Configuration;
 using Produmex.Sbo.Logex.Shared.DataObjects;
 using Produmex.Sbo.Logex.Shared.Enums;
@@ -13,10 +12,8 @@ using Produmex.Sbo.Logex.Shared.Interfaces;
 using NLog;
 using Tools;
 using Produmex.Sbo.Logex.Shared.DataObjects.Beas;
-using Produmex.Sbo.Logex.Shared.DataObjects.PrintingServices;
 using System.Security;
 using BLServicesBaseInterfaces;
-using Produmex.Sbo.Logex.Shared.DataObjects.CycleCountProposal;
 
 namespace WMSBLL
 {

@@ -1,0 +1,42 @@
+using System;
+using System.CodeDom.Compiler;
+using System.IO;
+using Microsoft.CSharp;
+using Tools;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    public class InterfaceHelperTests
+    {
+        private const string Shared =
+            "namespace Shared { public interface IProvider { int Get(string key); } " +
+            "public class Data { public int Count; public string Name { get; set; } } }";
+
+        private static int s_built;
+
+        // Each file gets its own assembly name: a load by path of a second file with an already
+        // loaded name would hand back the first.
+        private static string Build(string source)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ifcheck", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "Shared" + ++s_built + ".dll");
+            var results = new CSharpCodeProvider().CompileAssemblyFromSource(
+                new CompilerParameters { OutputAssembly = file, GenerateInMemory = false }, source);
+            Assert.False(results.Errors.HasErrors, string.Join("; ", results.Output));
+            return file;
+        }
+
+        [Theory]
+        [InlineData(Shared, true)]
+        [InlineData(Shared + " namespace Shared { public class Extra { } }", false)]
+        [InlineData("namespace Shared { public interface IProvider { int Get(string key); } public class Data { public long Count; public string Name { get; set; } } }", false)]
+        [InlineData("namespace Shared { public interface IProvider { int Get(string key, int more); } public class Data { public int Count; public string Name { get; set; } } }", false)]
+        [InlineData("namespace Shared { public interface IProvider { int Get(string code); } public class Data { public int Count; public string Name { get; set; } } }", false)]
+        public void CompareSharedAssemblies_IsTrueOnlyForTheSamePublicSurface(string remoteSource, bool expected)
+        {
+            Assert.Equal(expected, InterfaceHelper.CompareSharedAssemblies(Build(Shared), Build(remoteSource)));
+        }
+    }
+}

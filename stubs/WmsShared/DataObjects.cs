@@ -2,7 +2,6 @@
 // result types that WMSBLL and the controllers name, with the members the add-on stand-in needs.
 // The five parameter types named like the classes in 003_WMSWebAPI/src/Parameters take their
 // members from there.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.DataAnnotations;
@@ -94,7 +93,6 @@ namespace Produmex.Sbo.Logex.Shared.DataObjects
     public class LoginResult
     {
         public string Token { get; set; }
-        public DateTime ExpiresAt { get; set; }
     }
 
     public class LogoutUserParams
@@ -140,7 +138,6 @@ namespace Produmex.Sbo.Logex.Shared.DataObjects
     public class GeneratePickListProposalsForSalesOrdersResult
     {
         public List<int> PickListProposalDocEntries { get; set; }
-        public List<int> SalesDocumentsInError { get; set; }
     }
 
     // Pick lists
@@ -167,8 +164,7 @@ namespace Produmex.Sbo.Logex.Shared.DataObjects
 
     public class GeneratePickListWaveResult
     {
-        public int WaveKey { get; set; }
-        public List<int> PickListDocEntries { get; set; }
+        public int DocEntry { get; set; }
     }
 
     public class MakePickListReadyParams
@@ -189,7 +185,6 @@ namespace Produmex.Sbo.Logex.Shared.DataObjects
 
     public class GetPickListHeaderInfoResult
     {
-        public int DocEntry { get; set; }
         public string Status { get; set; }
         public string Remarks { get; set; }
         public List<DocumentLine> Lines { get; set; }
@@ -220,7 +215,6 @@ namespace Produmex.Sbo.Logex.Shared.DataObjects
     public class PickingData
     {
         public decimal Quantity { get; set; }
-        public int? Luid { get; set; }
     }
 
     public class PickByPickListLineParams
@@ -260,14 +254,12 @@ namespace Produmex.Sbo.Logex.Shared.DataObjects
         public int InventoryKey { get; set; }
         public decimal Quantity { get; set; }
         public string NewQualityStatusCode { get; set; }
-        public ReasonInfo ReasonInfo { get; set; }
     }
 
     public class ChangeQualityPartialStockLineWithBaseDocParams : ChangeQualityPartialStockLineParams
     {
         public string BaseType { get; set; }
         public int BaseEntry { get; set; }
-        public int BaseLine { get; set; }
     }
 
     public class ChangeQualityPartialStockLineResult
@@ -293,7 +285,6 @@ namespace Produmex.Sbo.Logex.Shared.DataObjects
         public string DestinationLocationCode { get; set; }
         public string BaseType { get; set; }
         public int BaseEntry { get; set; }
-        public int BaseLine { get; set; }
     }
 
     public class MovePartialStockLineWithBaseDocResult
@@ -320,7 +311,6 @@ namespace Produmex.Sbo.Logex.Shared.DataObjects
     {
         public string BaseType { get; set; }
         public int BaseEntry { get; set; }
-        public int BaseLine { get; set; }
     }
 
     public class MovePartialLuidToLocationWithBaseDocResult
@@ -347,7 +337,6 @@ namespace Produmex.Sbo.Logex.Shared.DataObjects
     {
         public string BaseType { get; set; }
         public int BaseEntry { get; set; }
-        public int BaseLine { get; set; }
     }
 
     public class MovePartialItemToLocationWithBaseDocResult
@@ -486,8 +475,6 @@ namespace Produmex.Sbo.Logex.Shared.DataObjects
 
     public class QualityValueInfo
     {
-        public string Code { get; set; }
-        public string Value { get; set; }
     }
 
     public class AddPurchaseDeliveryNoteListOfLogisticUnitsParams

@@ -17,11 +17,11 @@ namespace BackEnd.Tests
 
         // Each file gets its own assembly name: a load by path of a second file with an already
         // loaded name would hand back the first.
-        private static string Build(string source)
+        internal static string Build(string source, string dir = null, string fileName = null)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "ifcheck", Guid.NewGuid().ToString("N"));
+            dir = dir ?? Path.Combine(Path.GetTempPath(), "ifcheck", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            string file = Path.Combine(dir, "Shared" + ++s_built + ".dll");
+            string file = Path.Combine(dir, fileName ?? "Shared" + ++s_built + ".dll");
             var results = new CSharpCodeProvider().CompileAssemblyFromSource(
                 new CompilerParameters { OutputAssembly = file, GenerateInMemory = false }, source);
             Assert.False(results.Errors.HasErrors, string.Join("; ", results.Output));

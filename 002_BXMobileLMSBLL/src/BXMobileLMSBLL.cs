@@ -527,6 +527,54 @@ namespace BXMobileLMSBLL
             return stocks;
         }
 
+        /// <summary>
+        /// The three members below add the stock of one custom query row: warehouse, bin, item and
+        /// on hand quantity from the given columns.
+        /// </summary>
+        private static void GetBinLocationStocksBatch(BxDBConnectionParams session, BxMobileLMSBusinessTransactions bll, List<BXMobileLMSData.BinLocationStock> stocks,
+            int warehouseIdx, int binCodeIdx, int itemCodeIdx, int itemNameIdx, int onHandQtyIdx, List<object> row)
+        {
+            stocks.Add(GetBinLocationStock<BXMobileLMSData.BinLocationStockBatch>(warehouseIdx, binCodeIdx, itemCodeIdx, itemNameIdx, onHandQtyIdx, row));
+        }
+
+        private static void GetBinLocationStocksSerial(BxDBConnectionParams session, BxMobileLMSBusinessTransactions bll, List<BXMobileLMSData.BinLocationStock> stocks,
+            int warehouseIdx, int binCodeIdx, int itemCodeIdx, int itemNameIdx, int onHandQtyIdx, List<object> row)
+        {
+            stocks.Add(GetBinLocationStock<BXMobileLMSData.BinLocationStockSerial>(warehouseIdx, binCodeIdx, itemCodeIdx, itemNameIdx, onHandQtyIdx, row));
+        }
+
+        private static void GetBinLocationStocksNormal(BxDBConnectionParams session, BxMobileLMSBusinessTransactions bll, List<BXMobileLMSData.BinLocationStock> stocks,
+            int warehouseIdx, int binCodeIdx, int itemCodeIdx, int itemNameIdx, int onHandQtyIdx, List<object> row)
+        {
+            stocks.Add(GetBinLocationStock<BXMobileLMSData.BinLocationStockNormal>(warehouseIdx, binCodeIdx, itemCodeIdx, itemNameIdx, onHandQtyIdx, row));
+        }
+
+        private static T GetBinLocationStock<T>(int warehouseIdx, int binCodeIdx, int itemCodeIdx, int itemNameIdx, int onHandQtyIdx, List<object> row)
+            where T : BXMobileLMSData.BinLocationStock, new()
+        {
+            return new T
+            {
+                WarehouseCode = row[warehouseIdx]?.ToString(),
+                BinLocationCode = row[binCodeIdx]?.ToString(),
+                ItemCode = row[itemCodeIdx]?.ToString(),
+                ItemName = row[itemNameIdx]?.ToString(),
+                Quantity = Convert.ToDecimal(row[onHandQtyIdx], System.Globalization.CultureInfo.InvariantCulture)
+            };
+        }
+
+        /// <summary>
+        /// Reads the normal (neither batch nor serial) stock for the filters, one stock line per
+        /// row. A null result gives null.
+        /// </summary>
+        private List<BXMobileLMSData.BinLocationStockNormal> GetBinLocationStocksNormal(
+            BLServicesBaseInterfaces.BLRequestContext request, string warehouse, string binLocation, string itemCode, int branchId)
+        {
+            var session = Sessions[request.AuthenticationContext];
+            var bll = FensanixScanBLLs[request.AuthenticationContext];
+            var rows = bll.BinLocationStocks_Normal_GetByWHBinLocItemCode(session, warehouse, binLocation, itemCode, true, false, branchId);
+            return rows?.Select(BXMobileLMSDataConverter.GetBinLocationStock<BXMobileLMSData.BinLocationStockNormal>).ToList();
+        }
+
         #endregion
     }
 }

@@ -72,6 +72,23 @@ namespace BXMobileLMSBLL
             return pickListLineSerBatBins == null ? null : pickListLineSerBatBins.Select(GetPickListLineSerBatBin).ToList();
         }
 
+        /// <summary>
+        /// Converts a pick list row with its serial, batch and bin lines. A null row gives null.
+        /// </summary>
+        internal BXMobileLMSData.PickList GetPickList(PickListsRow pickListsRow)
+        {
+            if (pickListsRow == null) return null;
+
+            return new BXMobileLMSData.PickList
+            {
+                AbsEntry = pickListsRow.AbsoluteEntrySBO,
+                Name = pickListsRow.NameSBO,
+                PickDate = pickListsRow.PickDateSBO,
+                Remarks = pickListsRow.RemarksSBO,
+                Lines = GetPickListLineSerBatBinsList(pickListsRow.SerialBatchBinDetails)
+            };
+        }
+
         #endregion
 
         #region Stock Transfer MSB
@@ -694,6 +711,321 @@ namespace BXMobileLMSBLL
 
             return mobileCountingRow;
         }
+        #endregion
+
+        #region Employee
+
+        /// <summary>
+        /// Maps an employee row with its preferences; the PIN code is the one searched by. A null
+        /// row gives null, and a null preference table gives null preferences.
+        /// </summary>
+        internal BXMobileLMSData.Employee GetEmployeeData(EmployeesRow employeeRow, UserPreferencesDataTable userPreferences, string pinCode)
+        {
+            if (employeeRow == null) return null;
+
+            return new BXMobileLMSData.Employee
+            {
+                EmployeeID = employeeRow.EmployeeIDSBO,
+                FirstName = employeeRow.FirstNameSBO,
+                LastName = employeeRow.LastNameSBO,
+                PINCode = pinCode,
+                UserPreferences = userPreferences?.ToDictionary(preference => preference.PreferenceKey, preference => preference.PreferenceValue)
+            };
+        }
+
+        /// <summary>
+        /// A null row gives null.
+        /// </summary>
+        internal BXMobileLMSData.BusinessPlace GetBusinessPlace(BusinessPlacesRow businessPlaceRow)
+        {
+            if (businessPlaceRow == null) return null;
+
+            return new BXMobileLMSData.BusinessPlace
+            {
+                BPLId = businessPlaceRow.BPLIdSBO,
+                BPLName = businessPlaceRow.BPLNameSBO
+            };
+        }
+
+        /// <summary>
+        /// A null row gives null.
+        /// </summary>
+        internal BXMobileLMSData.Printer GetPrinter(PrintersRow printerRow)
+        {
+            if (printerRow == null) return null;
+
+            return new BXMobileLMSData.Printer
+            {
+                Code = printerRow.Code,
+                Name = printerRow.Name
+            };
+        }
+
+        #endregion
+
+        #region Item
+
+        /// <summary>
+        /// Maps an item row with its bar codes and inventory unit. A null row gives null.
+        /// </summary>
+        private static BXMobileLMSData.Item GetItem(ItemsRow itemRow, List<BXMobileLMSData.BarCode> barCodes, BXMobileLMSData.UoM inventoryUoM)
+        {
+            if (itemRow == null) return null;
+
+            return new BXMobileLMSData.Item
+            {
+                ItemCode = itemRow.ItemCodeSBO,
+                ItemName = itemRow.ItemNameSBO,
+                ManageBatchNumbers = itemRow.ManageBatchNumbersSBO,
+                ManageSerialNumbers = itemRow.ManageSerialNumbersSBO,
+                BarCodes = barCodes,
+                InventoryUoM = inventoryUoM
+            };
+        }
+
+        /// <summary>
+        /// Maps the pricing parameters of an inventory transaction. A null row gives null.
+        /// </summary>
+        internal BXMobileLMSData.InventoryTransactionPricingParameters GetInventoryTransactionPricing(InventoryTransactionPricingRow pricingRow)
+        {
+            if (pricingRow == null) return null;
+
+            return new BXMobileLMSData.InventoryTransactionPricingParameters
+            {
+                AccountCode = pricingRow.AccountCode,
+                Currency = pricingRow.Currency,
+                DistributionRuleCode = pricingRow.DistributionRuleCode,
+                PriceListNumber = pricingRow.PriceListNumber,
+                UnitPrice = pricingRow.UnitPrice
+            };
+        }
+
+        /// <summary>
+        /// Maps a serial number's master data. A null row gives null.
+        /// </summary>
+        internal BXMobileLMSData.SerialNumberMaster GetSerialNumberMaster(SerialNumbersRow serialNumberRow)
+        {
+            if (serialNumberRow == null) return null;
+
+            return new BXMobileLMSData.SerialNumberMaster
+            {
+                ItemCode = serialNumberRow.ItemCodeSBO,
+                SerialNumber = serialNumberRow.SerialNumberSBO,
+                SystemNumber = serialNumberRow.SystemNumberSBO,
+                Attribute1 = serialNumberRow.Attribute1SBO,
+                Attribute2 = serialNumberRow.Attribute2SBO,
+                Details = serialNumberRow.DetailsSBO,
+                ExpiryDate = serialNumberRow.ExpiryDateSBO,
+                ManufacturingDate = serialNumberRow.ManufacturingDateSBO
+            };
+        }
+
+        #endregion
+
+        #region Bin Location Stocks
+
+        /// <summary>
+        /// One stock line of the given kind with the fields every stock row has.
+        /// </summary>
+        internal static T GetBinLocationStock<T>(BinLocationStocksRow row) where T : BXMobileLMSData.BinLocationStock, new()
+        {
+            return new T
+            {
+                WarehouseCode = row.WarehouseCode,
+                BinLocationCode = row.BinLocationCode,
+                BinInternalNumber = row.BinInternalNumber,
+                ItemCode = row.ItemCode,
+                ItemName = row.ItemName,
+                Quantity = row.OnHandQuantity
+            };
+        }
+
+        /// <summary>
+        /// Converts batch stock rows, one stock line per row. A null list gives null.
+        /// </summary>
+        internal List<BXMobileLMSData.BinLocationStockBatch> GetBinLocationStocksBatch(BxMobileLMSBusinessTransactions scanBLL, BxDBConnectionParams session, List<BinLocationStocksRow> stockRows)
+        {
+            return stockRows?.Select(row =>
+            {
+                var stock = GetBinLocationStock<BXMobileLMSData.BinLocationStockBatch>(row);
+                stock.BatchNumber = row.BatchNumber;
+                return stock;
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Converts serial stock rows, one stock line per row (per serial, or per item and bin when
+        /// summed). A null list gives null.
+        /// </summary>
+        internal List<BXMobileLMSData.BinLocationStockSerial> GetBinLocationStocksSerial(BxMobileLMSBusinessTransactions scanBLL, BxDBConnectionParams session, List<BinLocationStocksRow> stockRows)
+        {
+            return stockRows?.Select(row =>
+            {
+                var stock = GetBinLocationStock<BXMobileLMSData.BinLocationStockSerial>(row);
+                stock.SerialNumber = row.SerialNumber;
+                return stock;
+            }).ToList();
+        }
+
+        #endregion
+
+        #region Mobile Transactions
+
+        /// <summary>
+        /// One stock line of the given kind from an entry: warehouse, bin, item and quantity.
+        /// </summary>
+        private static T GetBinLocationStock<T>(MobileTransactionEntryRow entry) where T : BXMobileLMSData.BinLocationStock, new()
+        {
+            return new T
+            {
+                WarehouseCode = entry.WarehouseCode,
+                BinLocationCode = entry.BinCode,
+                BinInternalNumber = entry.BinInternalNumber,
+                ItemCode = entry.ItemCode,
+                Quantity = entry.Quantity
+            };
+        }
+
+        /// <summary>
+        /// One transfer of the given kind from an entry: from the entry's warehouse and bin to its
+        /// head's warehouse and the entry's target bin. An entry whose head is not among the heads
+        /// gets no target warehouse.
+        /// </summary>
+        private static T GetBinStockTransfer<T>(MobileTransactionEntryRow entry, List<MobileTransactionHeadRow> heads) where T : BXMobileLMSData.BinStockTransferNormal, new()
+        {
+            return new T
+            {
+                HeadCode = entry.HeadCode,
+                ItemCode = entry.ItemCode,
+                FromWarehouseCode = entry.WarehouseCode,
+                FromBinCode = entry.BinCode,
+                FromBinInternalNumber = entry.BinInternalNumber,
+                ToWarehouseCode = heads?.FirstOrDefault(h => h.Code == entry.HeadCode)?.ToWarehouseCode,
+                ToBinCode = entry.ToBinCode,
+                ToBinInternalNumber = entry.ToBinInternalNumber,
+                Quantity = entry.Quantity
+            };
+        }
+
+        /// <summary>
+        /// The entry lists below convert each entry in order. A null list gives null.
+        /// </summary>
+        internal List<BXMobileLMSData.BinLocationStock> ConvertMobileTransactionEntriesToBinLocationStockList(List<MobileTransactionEntryRow> entries)
+        {
+            return entries?.Select(GetBinLocationStock<BXMobileLMSData.BinLocationStock>).ToList();
+        }
+
+        internal List<BXMobileLMSData.BinLocationStockNormal> ConvertMobileTransactionEntriesToBinLocationStockNormalList(List<MobileTransactionEntryRow> entries)
+        {
+            return entries?.Select(GetBinLocationStock<BXMobileLMSData.BinLocationStockNormal>).ToList();
+        }
+
+        internal List<BXMobileLMSData.BinLocationStockSerial> ConvertMobileTransactionEntriesToBinLocationStockSerialList(List<MobileTransactionEntryRow> entries)
+        {
+            return entries?.Select(entry =>
+            {
+                var stock = GetBinLocationStock<BXMobileLMSData.BinLocationStockSerial>(entry);
+                stock.SerialNumber = entry.SerialNumber;
+                return stock;
+            }).ToList();
+        }
+
+        internal List<BXMobileLMSData.BinLocationStockBatch> ConvertMobileTransactionEntriesToBinLocationStockBatchList(List<MobileTransactionEntryRow> entries)
+        {
+            return entries?.Select(entry =>
+            {
+                var stock = GetBinLocationStock<BXMobileLMSData.BinLocationStockBatch>(entry);
+                stock.BatchNumber = entry.BatchNumber;
+                return stock;
+            }).ToList();
+        }
+
+        internal List<BXMobileLMSData.BinStockTransferNormal> ConvertMobileTransactionEntriesToBinStockTransferNormalList(List<MobileTransactionEntryRow> entries, List<MobileTransactionHeadRow> heads)
+        {
+            return entries?.Select(entry => GetBinStockTransfer<BXMobileLMSData.BinStockTransferNormal>(entry, heads)).ToList();
+        }
+
+        internal List<BXMobileLMSData.BinStockTransferBatch> ConvertMobileTransactionEntriesToBinStockTransferBatchList(List<MobileTransactionEntryRow> entries, List<MobileTransactionHeadRow> heads)
+        {
+            return entries?.Select(entry =>
+            {
+                var transfer = GetBinStockTransfer<BXMobileLMSData.BinStockTransferBatch>(entry, heads);
+                transfer.BatchNumber = entry.BatchNumber;
+                return transfer;
+            }).ToList();
+        }
+
+        internal List<BXMobileLMSData.BinStockTransferSerial> ConvertMobileTransactionEntriesToBinStockTransferSerialList(List<MobileTransactionEntryRow> entries, List<MobileTransactionHeadRow> heads)
+        {
+            return entries?.Select(entry =>
+            {
+                var transfer = GetBinStockTransfer<BXMobileLMSData.BinStockTransferSerial>(entry, heads);
+                transfer.SerialNumber = entry.SerialNumber;
+                return transfer;
+            }).ToList();
+        }
+
+        /// <summary>
+        /// One delivery per head, with the line count the caller worked out. A null list gives null.
+        /// </summary>
+        internal List<BXMobileLMSData.Delivery> ConvertMobileTransactionHeadRowsToDeliveries(List<MobileTransactionHeadRow> heads)
+        {
+            if (heads == null) return null;
+
+            return heads.Select(head => new BXMobileLMSData.Delivery
+            {
+                HeadCode = head.Code,
+                BaseDocEntry = head.BaseDocEntry,
+                BaseDocNum = head.BaseDocNum,
+                CardCode = head.CardCode,
+                CardName = head.CardName,
+                DocDate = head.DocDate,
+                LineCount = head.LineCountTrans
+            }).ToList();
+        }
+
+        /// <summary>
+        /// One sales order per head, with the line count the caller worked out. A null list gives
+        /// null.
+        /// </summary>
+        internal List<BXMobileLMSData.SalesOrder> ConvertMobileTransactionHeadRowsToSalesOrders(List<MobileTransactionHeadRow> heads)
+        {
+            if (heads == null) return null;
+
+            return heads.Select(head => new BXMobileLMSData.SalesOrder
+            {
+                HeadCode = head.Code,
+                BaseDocEntry = head.BaseDocEntry,
+                BaseDocNum = head.BaseDocNum,
+                CardCode = head.CardCode,
+                CardName = head.CardName,
+                DocDate = head.DocDate,
+                LineCount = head.LineCountTrans
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Converts delivery lines, each with the stock lines of its entries (one query per line). A
+        /// null list gives null.
+        /// </summary>
+        internal List<BXMobileLMSData.DeliveryLine> ConvertMobileTransactionLinesToDeliveryLines(BxMobileLMSBusinessTransactions scanBLL, BxDBConnectionParams session, List<MobileTransactionLineRow> lines)
+        {
+            if (lines == null) return null;
+
+            return lines.Select(line => new BXMobileLMSData.DeliveryLine
+            {
+                HeadCode = line.HeadCode,
+                LineCode = line.Code,
+                BaseDocEntry = line.BaseDocEntry,
+                BaseLineNumber = line.BaseLineNumber,
+                ItemCode = line.ItemCode,
+                Quantity = line.Quantity,
+                UoMCode = line.UoMCode,
+                WarehouseCode = line.WarehouseCode,
+                Stocks = ConvertMobileTransactionEntriesToBinLocationStockList(scanBLL.MobileTransactionEntries_GetForDocLine(session, line.Code, true))
+            }).ToList();
+        }
+
         #endregion
     }
 }

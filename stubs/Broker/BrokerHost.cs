@@ -1,5 +1,5 @@
 // Stand-in for the service broker host, which can't be had: it reads its settings, starts the
-// hosted parts, serves their routes over HttpListener on a loopback address and makes the calls
+// hosted parts (the WMS Web API module and the mobile LMS service), serves their routes over HttpListener on a loopback address and makes the calls
 // the host makes on a timer. It does the host's part and no more.
 using System;
 using System.Collections.Generic;
@@ -8,14 +8,19 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Http.Dependencies;
+using BLServicesBaseInterfaces;
 using BxServiceBroker;
 using BxServiceBrokerWebAPIBase;
 using BxServiceLib.Configuration;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Unity;
 using Unity.Exceptions;
 
@@ -47,6 +52,8 @@ namespace BrokerHost
 
         public HttpServer Server { get; private set; }
 
+        public BXMobileLMSBLL.BXMobileLMSBLL Lms { get; private set; }
+
         /// <summary>The databases the WMS module kept: those with the add-on.</summary>
         public List<DatabaseEntry> WmsDatabases { get; private set; }
 
@@ -75,10 +82,14 @@ namespace BrokerHost
             foreach (var db in WmsDatabases)
                 myModule.GetWmsFeedbackActivation(db.DatabaseName);
 
+            Lms = new BXMobileLMSBLL.BXMobileLMSBLL(typeof(Broker).Assembly.GetName().Version);
+            Lms.SetDatabases(mySettings.Databases);
+
             var config = new HttpConfiguration();
             config.MapHttpAttributeRoutes();
             config.DependencyResolver = new UnityResolver(container);
             config.MessageHandlers.Add(new RequestPropertiesHandler());
+            config.MessageHandlers.Add(new LmsHandler(Lms));
             config.EnsureInitialized();
             Server = new HttpServer(config);
 
@@ -163,6 +174,69 @@ namespace BrokerHost
                     request.Properties[name] = values.First();
             }
             return base.SendAsync(request, cancellationToken);
+        }
+    }
+
+    /// <summary>
+    /// POST lms/{method} calls the mobile service: the body is a JSON array of the arguments that
+    /// follow the request context, whose company is the WMS_DATABASE header; the overload is the
+    /// one with that many arguments. The answer is the result as JSON, or 400 with the error.
+    /// </summary>
+    public class LmsHandler : DelegatingHandler
+    {
+        private readonly BXMobileLMSBLL.BXMobileLMSBLL myService;
+
+        public LmsHandler(BXMobileLMSBLL.BXMobileLMSBLL service)
+        {
+            myService = service;
+        }
+
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            string[] path = request.RequestUri.AbsolutePath.Trim('/').Split('/');
+            if (request.Method != HttpMethod.Post || path.Length != 2 || path[0] != "lms")
+                return await base.SendAsync(request, cancellationToken);
+
+            IEnumerable<string> database;
+            var context = new BLRequestContext { AuthenticationContext = request.Headers.TryGetValues("WMS_DATABASE", out database) ? database.First() : null };
+            HttpStatusCode status = HttpStatusCode.OK;
+            object answer;
+            try
+            {
+                string body = await request.Content.ReadAsStringAsync();
+                answer = Invoke(path[1], string.IsNullOrWhiteSpace(body) ? new JArray() : JArray.Parse(body), context);
+            }
+            catch (Exception ex)
+            {
+                status = HttpStatusCode.BadRequest;
+                answer = new { Error = ex.Message };
+            }
+            return new HttpResponseMessage(status) { Content = new StringContent(JsonConvert.SerializeObject(answer), Encoding.UTF8, "application/json") };
+        }
+
+        private object Invoke(string name, JArray args, BLRequestContext context)
+        {
+            foreach (MethodInfo method in typeof(BXMobileLMSBLL.BXMobileLMSBLL).GetMethods().Where(m => m.Name == name && m.Name != "SetDatabases"))
+            {
+                List<ParameterInfo> parameters = method.GetParameters().ToList();
+                bool withContext = parameters.Count > 0 && parameters[0].ParameterType == typeof(BLRequestContext);
+                if (withContext)
+                    parameters.RemoveAt(0);
+                if (parameters.Count != args.Count)
+                    continue;
+                var values = parameters.Select((p, i) => args[i].ToObject(p.ParameterType)).ToList();
+                if (withContext)
+                    values.Insert(0, context);
+                try
+                {
+                    return method.Invoke(myService, values.ToArray());
+                }
+                catch (TargetInvocationException ex)
+                {
+                    ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                }
+            }
+            throw new Exception(string.Format("The mobile service has no call {0} with {1} arguments", name, args.Count));
         }
     }
 

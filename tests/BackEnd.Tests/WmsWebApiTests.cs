@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Web.Http;
 using BrokerHost;
 using Newtonsoft.Json.Linq;
 using WMSWebAPI;
@@ -12,24 +11,24 @@ namespace BackEnd.Tests
 {
     /// <summary>Jobs W1–W15 through the module as the broker stand-in starts and serves it. The
     /// add-on stand-in's state lives as long as the process, so each test makes what it changes.</summary>
-    public class WmsWebApiTests : IClassFixture<WmsHost>
+    [Collection("Broker")]
+    public class WmsWebApiTests
     {
-        private readonly WmsHost host;
+        private readonly BrokerFixture host;
 
-        public WmsWebApiTests(WmsHost host)
+        public WmsWebApiTests(BrokerFixture host)
         {
             this.host = host;
-            host.Broker.Server.Configuration.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
         }
 
-        private void Ok(string route, object body = null, string database = WmsHost.Company)
+        private void Ok(string route, object body = null, string database = BrokerFixture.Company)
         {
             var (status, json) = host.Post(route, body, database);
             Assert.True(status == HttpStatusCode.OK, route + ": " + json);
             Assert.Equal("Success", (string)json["ResultType"]);
         }
 
-        private string Error(string route, object body = null, string database = WmsHost.Company)
+        private string Error(string route, object body = null, string database = BrokerFixture.Company)
         {
             var (status, json) = host.Post(route, body, database);
             Assert.Equal(HttpStatusCode.BadRequest, status);
@@ -60,7 +59,7 @@ namespace BackEnd.Tests
         [InlineData(true, "interface files are different")]
         public void W01_Start_StopsWithoutAMatchingInstallation(bool present, string message)
         {
-            string installation = WmsHost.Settings().WMSInstallationLocation;
+            string installation = BrokerFixture.Settings().WMSInstallationLocation;
             if (present)
             {
                 string dir = Path.Combine(Path.GetTempPath(), "wmsinstall", Guid.NewGuid().ToString("N"));
@@ -88,14 +87,14 @@ namespace BackEnd.Tests
 
         private static void StartWithInstallation()
         {
-            BrokerSettings settings = WmsHost.Settings();
+            BrokerSettings settings = BrokerFixture.Settings();
             settings.WMSInstallationLocation = (string)AppDomain.CurrentDomain.GetData("installation");
             new Broker(settings).Start();
         }
 
         [Theory]
-        [InlineData(WmsHost.Company, null, "Token is missing")]
-        [InlineData(WmsHost.Company, "no-such-token", "Token is invalid")]
+        [InlineData(BrokerFixture.Company, null, "Token is missing")]
+        [InlineData(BrokerFixture.Company, "no-such-token", "Token is invalid")]
         [InlineData("DEMO_PLAIN", "", "Database is invalid")]
         [InlineData(null, "", "Database is missing")]
         public void W02_EveryRouteChecksTokenAndCompanyOutsideTheResult(string database, string token, string message)
@@ -219,9 +218,9 @@ namespace BackEnd.Tests
         }
 
         [Theory]
-        [InlineData("purchaseorder/closepurchaseorder", "purchaseorder/closeallpurchaseorders", WmsHost.Company)]
+        [InlineData("purchaseorder/closepurchaseorder", "purchaseorder/closeallpurchaseorders", BrokerFixture.Company)]
         [InlineData("productionorder/closeproductionorder", "productionorder/closeallproductionorders", "DEMO_SMALL")]
-        [InlineData("stocktransferrequest/closestocktransferrequest", "stocktransferrequest/closeallstocktransferrequests", WmsHost.Company)]
+        [InlineData("stocktransferrequest/closestocktransferrequest", "stocktransferrequest/closeallstocktransferrequests", BrokerFixture.Company)]
         public void W08_W09_W10_Documents_CloseOneThenAll(string closeOne, string closeAll, string company)
         {
             Ok(closeOne, new { DocEntry = 1 }, company);
@@ -279,24 +278,24 @@ namespace BackEnd.Tests
         [Fact]
         public void W15_Feedback_CountsWhileActiveAndSavesAtMostHourly()
         {
-            WMSFeedbackController.GetFunctionCallCountersAndClear(WmsHost.Company);
+            WMSFeedbackController.GetFunctionCallCountersAndClear(BrokerFixture.Company);
             host.Result("logisticunitid/generatenewlogisticunitsscc");
             host.Result("logisticunitid/generatenewlogisticunitsscc");
             Ok("productionorder/closeallproductionorders", null, "DEMO_SMALL");
-            var counters = WMSFeedbackController.GetFunctionCallCountersAndClear(WmsHost.Company);
+            var counters = WMSFeedbackController.GetFunctionCallCountersAndClear(BrokerFixture.Company);
             Assert.Equal(2, counters["GenerateNewLogisticUnitSSCC"]);
             Assert.Equal(1, counters["WMSWebApiActiveFeedbackHours"]);
             Assert.Empty(WMSFeedbackController.GetFunctionCallCountersAndClear("DEMO_SMALL"));
 
             host.Result("logisticunitid/generatenewlogisticunitsscc");
             host.Broker.OnTimer();
-            Assert.Equal(1, WMSFeedbackController.GetFunctionCallCountersAndClear(WmsHost.Company)["GenerateNewLogisticUnitSSCC"]);
+            Assert.Equal(1, WMSFeedbackController.GetFunctionCallCountersAndClear(BrokerFixture.Company)["GenerateNewLogisticUnitSSCC"]);
 
             host.Result("logisticunitid/generatenewlogisticunitsscc");
-            WMSFeedbackController.CompanyLastFeedbackSave[WmsHost.Company] = DateTime.Now.AddHours(-2);
+            WMSFeedbackController.CompanyLastFeedbackSave[BrokerFixture.Company] = DateTime.Now.AddHours(-2);
             host.Broker.OnTimer();
-            Assert.Empty(WMSFeedbackController.GetFunctionCallCountersAndClear(WmsHost.Company));
-            Assert.True(WMSFeedbackController.CompanyLastFeedbackSave[WmsHost.Company] > DateTime.Now.AddMinutes(-1));
+            Assert.Empty(WMSFeedbackController.GetFunctionCallCountersAndClear(BrokerFixture.Company));
+            Assert.True(WMSFeedbackController.CompanyLastFeedbackSave[BrokerFixture.Company] > DateTime.Now.AddMinutes(-1));
         }
     }
 }

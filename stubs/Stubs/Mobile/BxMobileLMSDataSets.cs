@@ -141,10 +141,13 @@ namespace BxMobileLMSDataSets
             public string FirstNameSBO { get; set; }
             public string LastNameSBO { get; set; }
             public string MobilePassword { get; set; }
+            public string PinCode { get; set; }
+            public List<int> BusinessPlaceIds { get; set; }
         }
 
         public class UserPreferencesRow
         {
+            public int EmployeeID { get; set; }
             public string PreferenceKey { get; set; }
             public string PreferenceValue { get; set; }
         }
@@ -163,6 +166,8 @@ namespace BxMobileLMSDataSets
         {
             public string Code { get; set; }
             public string Name { get; set; }
+            public bool Active { get; set; }
+            public List<int> EmployeeIDs { get; set; }
         }
 
         #endregion
@@ -198,10 +203,14 @@ namespace BxMobileLMSDataSets
             public string BatchNumber { get; set; }
             public string SerialNumber { get; set; }
             public decimal OnHandQuantity { get; set; }
+            public int BranchId { get; set; }
         }
 
         public class InventoryTransactionPricingRow
         {
+            public string WarehouseCode { get; set; }
+            public string ItemCode { get; set; }
+            public bool IsIssue { get; set; }
             public string AccountCode { get; set; }
             public string Currency { get; set; }
             public string DistributionRuleCode { get; set; }
@@ -430,6 +439,13 @@ namespace BxMobileLMSDataSets
             public DateTime DocDate { get; set; }
             public string ToWarehouseCode { get; set; }
             public int LineCountTrans { get; set; }
+            public int BaseDocType { get; set; }
+            public int DocType { get; set; }
+            /// <summary>Empty, or ByProducts, BatchTransfer or BatchDelivery for the heads of those.</summary>
+            public string Purpose { get; set; }
+            /// <summary>The document the head was posted as; 0 while it is open.</summary>
+            public int PostedDocEntry { get; set; }
+            public bool PricesCalculated { get; set; }
         }
 
         /// <summary>One document line of a head.</summary>

@@ -1,25 +1,38 @@
 // Stand-in for the base libraries under the mobile product (TxBOImplementations,
 // TxExtensionModulesBoImpl, TxDataSets): base business transactions and user queries, the log, the
-// licence checker, and the company administration rows. The business transaction members throw
-// NotImplementedException until a later issue fills them. The licence checker always refuses.
+// licence checker, and the company administration rows. The licence checker always refuses.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using TxDataSets;
 using BxDALInterfaces;
 
 namespace TxBOImplementations
 {
-    /// <summary>Base business transactions of a company: user queries.</summary>
+    /// <summary>Base business transactions of a company: its stored user queries.</summary>
     public class TxBOTransactions
     {
         public bool UserQueries_QueryExists(BxDBConnectionParams session, string queryName)
         {
-            throw new NotImplementedException();
+            return CompanyDatabase.Get(session).UserQueries.ContainsKey(queryName);
         }
 
+        /// <summary>The query's rows whose columns equal every parameter of that name that has a
+        /// value; parameters without a column of their name don't filter.</summary>
         public BoUserQueries.ExecuteResultTable UserQueries_ExecuteGeneral(BxDBConnectionParams session, string queryName, Dictionary<string, object> parameters)
         {
-            throw new NotImplementedException();
+            BoUserQueries.ExecuteResultTable query;
+            if (!CompanyDatabase.Get(session).UserQueries.TryGetValue(queryName, out query))
+                throw new Exception("Unknown user query " + queryName);
+            var filters = parameters.Where(p => p.Value != null && p.Value.ToString() != string.Empty && query.FieldNames.Contains(p.Key))
+                .Select(p => new { Index = query.FieldNames.IndexOf(p.Key), Value = p.Value.ToString() }).ToList();
+            return new BoUserQueries.ExecuteResultTable
+            {
+                FieldNames = query.FieldNames.ToList(),
+                Rows = query.Rows.Where(r => filters.All(f => Convert.ToString(r[f.Index], CultureInfo.InvariantCulture) == f.Value)).Select(r => r.ToList()).ToList()
+            };
         }
     }
 

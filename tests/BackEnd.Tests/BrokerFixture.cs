@@ -3,15 +3,22 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Web.Http;
 using BrokerHost;
 using BxServiceLib.Configuration;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Xunit;
 
 namespace BackEnd.Tests
 {
-    /// <summary>The WMS module started the way the broker stand-in starts it, served in memory.</summary>
-    public class WmsHost : IDisposable
+    [CollectionDefinition("Broker")]
+    public class BrokerCollection : ICollectionFixture<BrokerFixture>
+    {
+    }
+
+    /// <summary>Both hosted parts started the way the broker stand-in starts them, its routes served in memory.</summary>
+    public class BrokerFixture : IDisposable
     {
         public const string Company = "DEMO_WMS";
 
@@ -19,13 +26,14 @@ namespace BackEnd.Tests
         public string Token { get; }
         private readonly HttpClient myClient;
 
-        public WmsHost()
+        public BrokerFixture()
         {
             BrokerSettings settings = Settings();
             // A second company with the add-on, for calls that close all of a kind.
             settings.Databases.Add(new DatabaseEntry { DatabaseName = "DEMO_SMALL", SQLVersion = "MSSQL 2019", Server = "localhost" });
             Broker = new Broker(settings);
             Broker.Start();
+            Broker.Server.Configuration.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
             myClient = new HttpClient(Broker.Server);
             Token = (string)Post("authentication/login", new { UserName = "manager", Password = "secret" }).Body["Result"]["Token"];
         }
@@ -40,10 +48,13 @@ namespace BackEnd.Tests
             return settings;
         }
 
-        /// <summary>Posts a JSON body (a string is sent as it is) with the company and the token.</summary>
-        public (HttpStatusCode Status, JObject Body) Post(string route, object body = null, string database = Company, string token = "")
+        /// <summary>Posts a JSON body (a string is sent as it is) to a WMS route with the company and
+        /// the token; a route from the root ("/lms/...") goes without a token.</summary>
+        public (HttpStatusCode Status, JToken Body) Post(string route, object body = null, string database = Company, string token = "")
         {
-            var request = new HttpRequestMessage(HttpMethod.Post, "http://localhost/api/wms/" + route)
+            if (route.StartsWith("/"))
+                token = null;
+            var request = new HttpRequestMessage(HttpMethod.Post, "http://localhost" + (route.StartsWith("/") ? route : "/api/wms/" + route))
             {
                 Content = new StringContent(body as string ?? JsonConvert.SerializeObject(body ?? new { }), Encoding.UTF8, "application/json")
             };
@@ -52,7 +63,7 @@ namespace BackEnd.Tests
             if (token != null)
                 request.Headers.Add("WMS_ACCESSTOKEN", token == "" ? Token : token);
             HttpResponseMessage response = myClient.SendAsync(request).Result;
-            return (response.StatusCode, JObject.Parse(response.Content.ReadAsStringAsync().Result));
+            return (response.StatusCode, JToken.Parse(response.Content.ReadAsStringAsync().Result));
         }
 
         public JToken Result(string route, object body = null)

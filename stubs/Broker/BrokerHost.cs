@@ -216,7 +216,7 @@ namespace BrokerHost
 
         private object Invoke(string name, JArray args, BLRequestContext context)
         {
-            foreach (MethodInfo method in typeof(BXMobileLMSBLL.BXMobileLMSBLL).GetMethods().Where(m => m.Name == name && m.Name != "SetDatabases"))
+            foreach (MethodInfo method in typeof(BXMobileLMSServices.ILMSServices).GetMethods().Where(m => m.Name == name && m.Name != "SetDatabases"))
             {
                 List<ParameterInfo> parameters = method.GetParameters().ToList();
                 bool withContext = parameters.Count > 0 && parameters[0].ParameterType == typeof(BLRequestContext);

@@ -71,6 +71,10 @@ namespace BackEnd.Tests
             Assert.Equal("]C1", config.BarCodePrefix);
             Assert.True(config.ShowStockCountingDataOnScanners);
             Assert.True(config.DiagnosticLogEnableDevice);
+            Assert.False(config.PickingForceAllocatedBins);
+            // A company on a release before 9.0 PL09 picks from allocated bins, batches and serials only.
+            Configuration earlier = lms.GetConfiguration(Plain);
+            Assert.True(earlier.PickingForceAllocatedBins && earlier.PickingForceAllocatedBatches && earlier.PickingForceAllocatedSerials);
         }
 
         [Theory]

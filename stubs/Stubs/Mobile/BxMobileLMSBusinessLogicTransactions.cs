@@ -16,12 +16,14 @@ namespace BxMobileLMSBusinessLogicTransactions
     public class BxMobileLMSBusinessTransactions
     {
         private TxSequenceService sequenceService;
+        private BxDBConnectionParams companySession;
 
         #region Sequence services and release
 
         public void InitializeSequenceServices(BxDBConnectionParams session, bool useAuditSequence)
         {
             sequenceService = new TxSequenceService(session.CompanyDB, useAuditSequence);
+            companySession = session;
         }
 
         public TxSequenceService GetSequenceService()
@@ -34,10 +36,10 @@ namespace BxMobileLMSBusinessLogicTransactions
         /// <summary>Whether the company's release is 9.0 PL09 or later.</summary>
         public bool Is_SBO900_PL09 { get; private set; }
 
-        /// <summary>Every release this service supports is 9.0 PL09 or later.</summary>
+        /// <summary>Read from the release of the company the sequence services were initialized for.</summary>
         public void SetIs_SBO900_PL09()
         {
-            Is_SBO900_PL09 = true;
+            Is_SBO900_PL09 = new Version(CompanyDatabase.Get(companySession).Release) >= new Version(9, 0, 9);
         }
 
         #endregion

@@ -24,6 +24,8 @@ namespace TxDataSets
     {
         private static readonly Dictionary<string, CompanyDatabase> Companies = new Dictionary<string, CompanyDatabase>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>The company's release as major.minor.patch level: 9.0.9 is 9.0 PL09.</summary>
+        public string Release { get; set; }
         public AdministrationRow Administration { get; set; }
         public CompanyInfoRow CompanyInfo { get; set; }
         public bool BranchMode { get; set; }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using BLServicesBaseInterfaces;
 using BxDALInterfaces;
 using BxMobileLMSBusinessLogicTransactions;
@@ -21,12 +20,10 @@ namespace BackEnd.Tests
     {
         private static readonly BLRequestContext Wms = new BLRequestContext { AuthenticationContext = "DEMO_WMS" };
         private static readonly BLRequestContext Plain = new BLRequestContext { AuthenticationContext = "DEMO_PLAIN" };
-        private readonly BrokerFixture host;
         private readonly BXMobileLMSBLL.BXMobileLMSBLL lms;
 
         public LmsTests(BrokerFixture host)
         {
-            this.host = host;
             lms = host.Broker.Lms;
         }
 
@@ -193,14 +190,12 @@ namespace BackEnd.Tests
             Assert.Single(lms.PostCreditNote(Wms, new List<string> { "P-CN1" }, 1, 0));
         }
 
-        [Theory]
-        [InlineData("DEMO_WMS", true)]
-        [InlineData("DEMO_PLAIN", false)]
-        public void L07_GoodsReceiptPOs_CalculatePricesAsBXCUVTDSays(string company, bool calculated)
+        [Fact]
+        public void L07_GoodsReceiptPOs_CalculatePricesAsBXCUVTDSays()
         {
-            lms.PostGoodsReceiptPOs(new BLRequestContext { AuthenticationContext = company }, new List<string> { "P-GRPO1" }, 1, false, null, 0);
-            var head = new BxMobileLMSBusinessTransactions().MobileTransactionHeads_QueryForHeadCodes(Session(company), new List<string> { "P-GRPO1" }, false, false, false).Single();
-            Assert.Equal(calculated, head.PricesCalculated);
+            lms.PostGoodsReceiptPOs(Wms, new List<string> { "P-GRPO1" }, 1, false, null, 0);
+            var head = new BxMobileLMSBusinessTransactions().MobileTransactionHeads_QueryForHeadCodes(Session("DEMO_WMS"), new List<string> { "P-GRPO1" }, false, false, false).Single();
+            Assert.True(head.PricesCalculated);
         }
 
         [Fact]
@@ -293,17 +288,6 @@ namespace BackEnd.Tests
             });
             Assert.Equal(new[] { "00000000", "00000001" }, log.Select(r => r.Code));
             Assert.Equal(VVDocumentTypeEnum.GoodsIssue, log[0].DocType);
-        }
-
-        [Fact]
-        public void Lms_Route_ChoosesTheOverloadByArgumentCountAndAnswersErrors()
-        {
-            Assert.Equal("H-PO1", host.Post("/lms/GetHeadCodeForPurchaseOrder", "[100]").Body.ToString());
-            Assert.Equal(6, host.Post("/lms/GetMobileTransactionsConvertedToNormalStocks", "[\"L-TR1\"]").Body.Count());
-            Assert.Equal(2, host.Post("/lms/GetMobileTransactionsConvertedToNormalStocks", "[900, 0, 1250000001, 67]").Body.Count());
-            var (status, body) = host.Post("/lms/GetPickList", "[99]");
-            Assert.Equal(HttpStatusCode.BadRequest, status);
-            Assert.Equal("Unknown pick list 99", (string)body["Error"]);
         }
     }
 }

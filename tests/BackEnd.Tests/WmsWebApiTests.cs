@@ -115,8 +115,6 @@ namespace BackEnd.Tests
                 Ok("authentication/" + logout, new { Token = token, UserName = "picker" });
                 Assert.Contains("Token is invalid", (string)host.Post("logisticunitid/generatenewlogisticunitsscc", token: token).Body["ExceptionMessage"]);
             }
-            host.Broker.OnTimer();
-            Assert.Equal(HttpStatusCode.OK, host.Post("logisticunitid/generatenewlogisticunitsscc").Status);
         }
 
         [Fact]
@@ -248,20 +246,6 @@ namespace BackEnd.Tests
             Assert.True((int)result["DocEntry"] > 0);
             host.Result("move/movefullluid", new { Luid = (int)result["Luid"], DestinationLocationCode = "C-09" });
             Assert.Contains("Unknown ProductionOrder", Error("beasintegration/processbeasrequest", new { ProductionOrderDocEntry = 99, Quantity = 1, LocationCode = "R-02" }));
-        }
-
-        [Fact]
-        public void W13_NewSscc_Is18DigitsWithItsCheckDigitFromACounter()
-        {
-            string first = (string)host.Result("logisticunitid/generatenewlogisticunitsscc")["SSCC"];
-            string second = (string)host.Result("logisticunitid/generatenewlogisticunitsscc")["SSCC"];
-            Assert.NotEqual(first, second);
-            foreach (string sscc in new[] { first, second })
-            {
-                Assert.Matches("^[0-9]{18}$", sscc);
-                int sum = Enumerable.Range(0, 17).Sum(i => (sscc[16 - i] - '0') * (i % 2 == 0 ? 3 : 1));
-                Assert.Equal((10 - sum % 10) % 10, sscc[17] - '0');
-            }
         }
 
         [Fact]

@@ -15,8 +15,6 @@ namespace BackEnd.Tests
 
         private static int s_built;
 
-        // Each file gets its own assembly name: a load by path of a second file with an already
-        // loaded name would hand back the first.
         internal static string Build(string source, string dir = null, string fileName = null)
         {
             dir = dir ?? Path.Combine(Path.GetTempPath(), "ifcheck", Guid.NewGuid().ToString("N"));
@@ -37,6 +35,14 @@ namespace BackEnd.Tests
         public void CompareSharedAssemblies_IsTrueOnlyForTheSamePublicSurface(string remoteSource, bool expected)
         {
             Assert.Equal(expected, InterfaceHelper.CompareSharedAssemblies(Build(Shared), Build(remoteSource)));
+        }
+
+        [Fact]
+        public void CompareSharedAssemblies_ReadsEachRemoteFileOfOneAssemblyName()
+        {
+            string local = Build(Shared);
+            Assert.True(InterfaceHelper.CompareSharedAssemblies(local, Build(Shared, fileName: "Remote.dll")));
+            Assert.False(InterfaceHelper.CompareSharedAssemblies(local, Build(Shared + " namespace Shared { public class Extra { } }", fileName: "Remote.dll")));
         }
     }
 }

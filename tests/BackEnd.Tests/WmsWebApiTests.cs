@@ -71,8 +71,7 @@ namespace BackEnd.Tests
             else
                 installation += ".missing";
 
-            // A start of its own: Mono hands a second reflection-only load of an assembly name the
-            // first file it loaded, whatever its version.
+            // A start of its own, so the broker settings the running fixture shares stay as they are.
             AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {

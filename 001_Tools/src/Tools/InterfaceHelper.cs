@@ -8,6 +8,8 @@ namespace Tools
     public class InterfaceHelper
     {
         private static string s_remoteProbePath;
+        private const string CheckFilesKey = "InterfaceCheckFiles";
+        private const string CheckResultKey = "InterfaceCheckResult";
 
         static InterfaceHelper()
         {
@@ -63,6 +65,26 @@ namespace Tools
 
         public static bool CompareSharedAssemblies(string localInterfaceFile, string remoteInterfaceFile)
         {
+            // An AppDomain keeps the first file it loaded for an assembly name, so each check loads
+            // the files in a new AppDomain of its own and runs this method again there.
+            if (AppDomain.CurrentDomain.GetData(CheckFilesKey) == null)
+            {
+                AppDomain domain = AppDomain.CreateDomain("InterfaceCheck", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(InterfaceHelper).Assembly.Location) });
+                try
+                {
+                    domain.SetData(CheckFilesKey, new[] { localInterfaceFile, remoteInterfaceFile });
+                    domain.DoCallBack(() =>
+                    {
+                        string[] files = (string[])AppDomain.CurrentDomain.GetData(CheckFilesKey);
+                        AppDomain.CurrentDomain.SetData(CheckResultKey, CompareSharedAssemblies(files[0], files[1]));
+                    });
+                    return (bool)domain.GetData(CheckResultKey);
+                }
+                finally
+                {
+                    AppDomain.Unload(domain);
+                }
+            }
 
             // This must be set before the remote load, because the resolver reads it to probe the
             // remote folder first. It is shared static state, so the latest call decides which

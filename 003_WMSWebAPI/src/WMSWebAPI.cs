@@ -30,7 +30,7 @@ namespace WMSWebAPI
         /// </summary>
         private static int _resolverRegistered;
         private static readonly string ModuleDir =
-            Path.GetDirectoryName(typeof(IWebAPIModuleBase).Assembly.Location);
+            Path.GetDirectoryName(typeof(WMSWebAPI).Assembly.Location);
 
         /// <summary>
         /// serializedDatabaseEntries is passed by ref because it is overwritten with the database

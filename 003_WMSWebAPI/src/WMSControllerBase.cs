@@ -76,13 +76,13 @@ namespace WMSWebAPI
 
         protected IHttpActionResult InvokeMethodForResultBase( Action value, [CallerMemberName] string caller = null)
         {
-            // Counting runs outside the try, so a missing or invalid token or database throws out
-            // of this method instead of producing a ResultBase.
-            WMSFeedbackController.RegisterCalledFunctionality(this.GetRequestContext().AuthenticationContext, caller);
             ResultBase resBase = new ResultBase();
 
             try
             {
+                // Counting runs inside the try, so a missing or invalid token or database also
+                // becomes a BadRequest with its message.
+                WMSFeedbackController.RegisterCalledFunctionality(this.GetRequestContext().AuthenticationContext, caller);
                 ValidateModelState();
                 value.Invoke();
 
@@ -100,11 +100,11 @@ namespace WMSWebAPI
 
         protected IHttpActionResult InvokeMethodForResultType<T>( Func<T> value, [CallerMemberName] string caller = null )
         {
-            WMSFeedbackController.RegisterCalledFunctionality(this.GetRequestContext().AuthenticationContext, caller);
             TypedResult<T> resType = new TypedResult<T>();
 
             try
             {
+                WMSFeedbackController.RegisterCalledFunctionality(this.GetRequestContext().AuthenticationContext, caller);
                 ValidateModelState();
                 resType.Result = value.Invoke();
 

@@ -96,11 +96,11 @@ namespace BackEnd.Tests
         [InlineData(BrokerFixture.Company, "no-such-token", "Token is invalid")]
         [InlineData("DEMO_PLAIN", "", "Database is invalid")]
         [InlineData(null, "", "Database is missing")]
-        public void W02_EveryRouteChecksTokenAndCompanyOutsideTheResult(string database, string token, string message)
+        public void W02_EveryRouteChecksTokenAndCompany(string database, string token, string message)
         {
             var (status, json) = host.Post("purchaseorder/closeallpurchaseorders", null, database, token);
-            Assert.Equal(HttpStatusCode.InternalServerError, status);
-            Assert.Contains(message, (string)json["ExceptionMessage"]);
+            Assert.Equal(HttpStatusCode.BadRequest, status);
+            Assert.Contains(message, (string)json["ErrorMessage"]);
         }
 
         [Fact]
@@ -112,7 +112,7 @@ namespace BackEnd.Tests
                 string token = (string)host.Result("authentication/login", new { UserName = "picker", Password = "1234" })["Token"];
                 Assert.Equal(HttpStatusCode.OK, host.Post("logisticunitid/generatenewlogisticunitsscc", token: token).Status);
                 Ok("authentication/" + logout, new { Token = token, UserName = "picker" });
-                Assert.Contains("Token is invalid", (string)host.Post("logisticunitid/generatenewlogisticunitsscc", token: token).Body["ExceptionMessage"]);
+                Assert.Contains("Token is invalid", (string)host.Post("logisticunitid/generatenewlogisticunitsscc", token: token).Body["ErrorMessage"]);
             }
         }
 

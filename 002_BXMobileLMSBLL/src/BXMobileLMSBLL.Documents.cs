@@ -17,7 +17,7 @@ namespace BXMobileLMSBLL
 {
     public partial class BXMobileLMSBLL : BXMobileLMSServices.ILMSServices
     {
-        #region 
+        #region Methods for Posting Documents
         /// <summary>
         /// Builds a new serial number for one document line. The document type enum is converted to
         /// its integer code before the query.

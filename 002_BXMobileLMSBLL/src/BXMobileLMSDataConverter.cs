@@ -102,7 +102,7 @@ namespace BXMobileLMSBLL
         {
             if (transferRow == null) return null;
 
-            var transfer = new BXMobileLMSData.StockTransfer
+            return new BXMobileLMSData.StockTransfer
             {
                 Cancelled = transferRow.CancelledSBO,
                 CardCode = transferRow.CardCodeSBO,
@@ -115,8 +115,6 @@ namespace BXMobileLMSBLL
                 LineCountOpen = transferRow.LineCountOpen,
                 Pending = transferRow.Pending
             };
-
-            return transfer;
         }
 
         /// <summary>
@@ -222,7 +220,7 @@ namespace BXMobileLMSBLL
         {
             if (draftRow == null) return null;
 
-            var draft = new BXMobileLMSData.DocumentDraft
+            return new BXMobileLMSData.DocumentDraft
             {
                 Canceled = draftRow.CanceledSBO,
                 CardCode = draftRow.CardCodeSBO,
@@ -238,8 +236,6 @@ namespace BXMobileLMSBLL
                 ToWarehouse = draftRow.ToWarehouseSBO,
                 TransferType = BXMobileLMSData.Enums.VVInventoryTransferType.ToEnum(VVInventoryTransferType.ToString(draftRow.TransferType))
             };
-
-            return draft;
         }
 
         /// <summary>
@@ -618,7 +614,7 @@ namespace BXMobileLMSBLL
             if (mobileLogs == null) return null;
 
             var mobileLogDataTable = BxMobileLMSDataSet.Me.NewMobileLogDataTable();
-            var mobOlgCount = 0;
+            var mobileLogCount = 0;
 
             foreach (var mobileLog in mobileLogs)
             {
@@ -630,7 +626,7 @@ namespace BXMobileLMSBLL
                 var mobileLogRow = mobileLogDataTable.NewMobileLogRow();
 
                 // Code and Name come from the count of rows added so far.
-                BxCoreUtility.SetCodeAndName(mobileLogRow, mobOlgCount, true);
+                BxCoreUtility.SetCodeAndName(mobileLogRow, mobileLogCount, true);
 
                 mobileLogRow.Action = mobileLog.Action;
                 mobileLogRow.BaseDocEntry = mobileLog.BaseDocEntry;
@@ -662,7 +658,7 @@ namespace BXMobileLMSBLL
                 mobileLogRow.WarehouseCodeTo = mobileLog.WarehouseCodeTo;
 
                 mobileLogDataTable.AddMobileLogRow(mobileLogRow);
-                mobOlgCount++;
+                mobileLogCount++;
             }
 
             return mobileLogDataTable;

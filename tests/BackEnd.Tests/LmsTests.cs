@@ -13,7 +13,7 @@ using static BxMobileLMSDataSets.BxMobileLMSDataSet;
 
 namespace BackEnd.Tests
 {
-    /// <summary>Jobs L1–L12 through the mobile service as the broker stand-in creates it, on the
+    /// <summary>The mobile service's jobs, run as the broker stand-in creates it, on the
     /// example companies' data (DEMO_WMS has rows for every job; DEMO_PLAIN little).</summary>
     [Collection("Broker")]
     public class LmsTests
@@ -39,7 +39,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L01_Start_ServesTheConfiguredCompanies()
+        public void Start_ServesTheConfiguredCompanies()
         {
             Assert.True(lms.CheckCompany("DEMO_WMS"));
             Assert.Contains("Unknown/unconfigured company", Assert.Throws<Exception>(() => lms.CheckCompany("NOPE")).Message);
@@ -48,7 +48,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L02_Licence_IsRefusedAndNeedsAKnownCompanyAndUser()
+        public void Licence_IsRefusedAndNeedsAKnownCompanyAndUser()
         {
             Assert.False(lms.CheckFensanixScanLicense("DEMO_WMS", "1", "127.0.0.1", "device-1"));
             Assert.Contains("Unknown/unconfigured company", Assert.Throws<Exception>(() => lms.CheckFensanixScanLicense("NOPE", "1", "127.0.0.1", "device-1")).Message);
@@ -58,7 +58,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L03_Configuration_HasStoredValuesAndDefaults()
+        public void Configuration_HasStoredValuesAndDefaults()
         {
             Configuration config = lms.GetConfiguration(Wms);
             Assert.Equal(3, config.DecimalPlacesQuantities);
@@ -78,7 +78,7 @@ namespace BackEnd.Tests
         [InlineData("Y", "Y", "Y", false, false)]
         [InlineData("N", "Y", "Y", true, true)]
         [InlineData("N", "N", "Y", false, false)]
-        public void L03_Configuration_RealTimePickingTurnsSpeedPickingOffWhichTurnsSequentialOff(string realTime, string speed, string sequential, bool speedOn, bool sequentialOn)
+        public void Configuration_RealTimePickingTurnsSpeedPickingOffWhichTurnsSequentialOff(string realTime, string speed, string sequential, bool speedOn, bool sequentialOn)
         {
             Dictionary<string, string> config = CompanyDatabase.Get(Session("DEMO_PLAIN")).Config;
             config["BXMRTP"] = realTime;
@@ -92,7 +92,7 @@ namespace BackEnd.Tests
         [Theory]
         [InlineData("DEMO_WMS", "dd'.'MM'.'yyyy", "HH:mm", 4)]
         [InlineData("DEMO_PLAIN", "MM'/'dd'/'yyyy", "hh:mm tt", 1)]
-        public void L03_StartUpConfiguration_FollowsTheCompanyTemplates(string company, string dateFormat, string timeFormat, int currencyPosition)
+        public void StartUpConfiguration_FollowsTheCompanyTemplates(string company, string dateFormat, string timeFormat, int currencyPosition)
         {
             var data = (BxServiceCommon.Data.AdminInfo)lms.GetStartUpConfiguration(new BLRequestContext { AuthenticationContext = company });
             Assert.Equal(dateFormat, data.DateFormatString);
@@ -103,13 +103,13 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L03_StartUpConfiguration_OfACompanyNotConfiguredSaysSo()
+        public void StartUpConfiguration_OfACompanyNotConfiguredSaysSo()
         {
             Assert.Contains("Can't connect to database 'NOPE'", Assert.Throws<Exception>(() => lms.GetStartUpConfiguration(new BLRequestContext { AuthenticationContext = "NOPE" })).Message);
         }
 
         [Fact]
-        public void L04_Employees_ByPinLoginPlacesAndPrinters()
+        public void Employees_ByPinLoginPlacesAndPrinters()
         {
             Employee anna = lms.GetEmployeeDetailsByPINCode(Wms, "1111");
             Assert.Equal(1, anna.EmployeeID);
@@ -125,7 +125,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L05_BinLocationStocks_MergedSortedAndLimited()
+        public void BinLocationStocks_MergedSortedAndLimited()
         {
             var stocks = Stocks(Wms);
             Assert.Equal(new[] { "BIN-A1 ITEM01 15", "BIN-A1 ITEM10 10", "BIN-A2 ITEM02 7", "BIN-A2 ITEM20 2", "BIN-A3 ITEM11 2" },
@@ -134,7 +134,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L05_BinLocationStocks_UnmergedBatchesAndSummedSerials()
+        public void BinLocationStocks_UnmergedBatchesAndSummedSerials()
         {
             Assert.Equal(8, Stocks(Wms, noMerge: true).Count);
             BinLocationStockBatch batch = Assert.IsType<BinLocationStockBatch>(Stocks(Wms, batch: "B2", noMerge: true).Single());
@@ -145,7 +145,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L05_BinLocationStocks_FromTheCustomQueryWhenAsked()
+        public void BinLocationStocks_FromTheCustomQueryWhenAsked()
         {
             var query = new Dictionary<string, object> { { "IsQueryScreen", "Y" } };
             var stocks = Stocks(Wms, userFields: query);
@@ -155,7 +155,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L06_NumbersAndLookups()
+        public void NumbersAndLookups()
         {
             string first = lms.GenerateSerialNumber(Wms, 1, "T1", BXMobileLMSData.Enums.VVDocumentType.VVDocumentTypeEnum.GoodsReceipt, 0, 0, "ITEM20");
             Assert.StartsWith("ITEM20-", first);
@@ -177,7 +177,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L07_Posting_TurnsEachHeadIntoADocumentOnce()
+        public void Posting_TurnsEachHeadIntoADocumentOnce()
         {
             List<int> receipts = lms.PostGoodsReceipts(Wms, new List<string> { "P-GR1", "P-GR2" }, 1, null, 0);
             Assert.Equal(2, receipts.Distinct().Count());
@@ -191,7 +191,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L07_GoodsReceiptPOs_CalculatePricesAsBXCUVTDSays()
+        public void GoodsReceiptPOs_CalculatePricesAsBXCUVTDSays()
         {
             lms.PostGoodsReceiptPOs(Wms, new List<string> { "P-GRPO1" }, 1, false, null, 0);
             var head = new BxMobileLMSBusinessTransactions().MobileTransactionHeads_QueryForHeadCodes(Session("DEMO_WMS"), new List<string> { "P-GRPO1" }, false, false, false).Single();
@@ -199,7 +199,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L08_PickList_LinesWithTheirPickStatus()
+        public void PickList_LinesWithTheirPickStatus()
         {
             PickList pickList = lms.GetPickList(Wms, 1);
             Assert.Equal(new[] { "NOT_STARTED", "IN_PROGRESS", "COMPLETED" }, pickList.Lines.Select(l => l.Status.ToString()));
@@ -208,7 +208,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L09_MobileTransactions_AsStocksAndTransfers()
+        public void MobileTransactions_AsStocksAndTransfers()
         {
             const int transferRequest = 1250000001, transfer = 67;
             Assert.Equal(6, lms.GetMobileTransactionsConvertedToStocks(Wms, "H-TR1").Count);
@@ -222,7 +222,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L09_Transfers_AreScaledByTheLineUnitFactorAndGoToTheHeadWarehouse()
+        public void Transfers_AreScaledByTheLineUnitFactorAndGoToTheHeadWarehouse()
         {
             const int transferRequest = 1250000001, transfer = 67;
             var normal = lms.GetMobileTransactionsConvertedToNormalTransfers(Wms, 900, 0, transferRequest, transfer);
@@ -233,7 +233,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L10_HeadCodes_OfTheOpenHeadOfEachDocument()
+        public void HeadCodes_OfTheOpenHeadOfEachDocument()
         {
             Assert.Equal("H-PRD1", lms.GetHeadCodeForProductionOrder(Wms, 300, BXMobileLMSData.Enums.VVDocumentType.VVDocumentTypeEnum.GoodsReceipt, false));
             Assert.Equal("H-PRD2", lms.GetHeadCodeForProductionOrder(Wms, 300, BXMobileLMSData.Enums.VVDocumentType.VVDocumentTypeEnum.GoodsReceipt, true));
@@ -248,7 +248,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L11_DeliveriesAndSalesOrders_WithTheirLineCounts()
+        public void DeliveriesAndSalesOrders_WithTheirLineCounts()
         {
             Assert.Equal(new[] { "H-DL1 2", "H-DL2 1" }, lms.GetMobileTransactionsConvertedToDeliveries(Wms).Select(d => d.HeadCode + " " + d.LineCount));
             Assert.Equal(new[] { 2, 1 }, lms.GetMobileTransactionsConvertedToDeliveryLines(Wms, "H-DL1").Select(l => l.Stocks.Count));
@@ -257,7 +257,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void L12_Converter_RequestsAndDraftsWithOpenLineCountsLinesAndLog()
+        public void Converter_RequestsAndDraftsWithOpenLineCountsLinesAndLog()
         {
             var converter = new BXMobileLMSDataConverter();
             var bll = new BxMobileLMSBusinessTransactions();

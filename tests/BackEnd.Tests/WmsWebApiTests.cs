@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BackEnd.Tests
 {
-    /// <summary>Jobs W1–W15 through the module as the broker stand-in starts and serves it. The
+    /// <summary>The Web API module's jobs, run as the broker stand-in starts and serves it. The
     /// add-on stand-in's state lives as long as the process, so each test makes what it changes.</summary>
     [Collection("Broker")]
     public class WmsWebApiTests
@@ -49,7 +49,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W01_Start_KeepsOnlyTheDatabasesWithTheAddOn()
+        public void Start_KeepsOnlyTheDatabasesWithTheAddOn()
         {
             Assert.Equal(new[] { "DEMO_WMS", "DEMO_SMALL" }, host.Broker.WmsDatabases.Select(d => d.DatabaseName));
         }
@@ -57,7 +57,7 @@ namespace BackEnd.Tests
         [Theory]
         [InlineData(false, "not found")]
         [InlineData(true, "interface files are different")]
-        public void W01_Start_StopsWithoutAMatchingInstallation(bool present, string message)
+        public void Start_StopsWithoutAMatchingInstallation(bool present, string message)
         {
             string installation = BrokerFixture.Settings().WMSInstallationLocation;
             if (present)
@@ -96,7 +96,7 @@ namespace BackEnd.Tests
         [InlineData(BrokerFixture.Company, "no-such-token", "Token is invalid")]
         [InlineData("DEMO_PLAIN", "", "Database is invalid")]
         [InlineData(null, "", "Database is missing")]
-        public void W02_EveryRouteChecksTokenAndCompany(string database, string token, string message)
+        public void EveryRouteChecksTokenAndCompany(string database, string token, string message)
         {
             var (status, json) = host.Post("purchaseorder/closeallpurchaseorders", null, database, token);
             Assert.Equal(HttpStatusCode.BadRequest, status);
@@ -104,7 +104,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W02_Authentication_LogoutEndsTokens()
+        public void Authentication_LogoutEndsTokens()
         {
             Assert.Contains("Wrong user name or password", Error("authentication/login", new { UserName = "picker", Password = "x" }));
             foreach (string logout in new[] { "logouttoken", "logoutuser" })
@@ -117,13 +117,13 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W02_ModelBindingError_AnswersBadRequestBeforeTheAction()
+        public void ModelBindingError_AnswersBadRequestBeforeTheAction()
         {
             Assert.Contains("DocEntry", Error("salesorder/closesalesorder", "{\"DocEntry\":\"first\"}"));
         }
 
         [Fact]
-        public void W03_PickListProposals_GenerateAndClose()
+        public void PickListProposals_GenerateAndClose()
         {
             int proposal = ProposalFor(AddSalesOrder("ITEM01"));
             Ok("picklistproposal/closepicklistproposal", new { DocEntry = proposal });
@@ -134,7 +134,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W04_PickLists_GeneratePickAndClose()
+        public void PickLists_GeneratePickAndClose()
         {
             int proposal = ProposalFor(AddSalesOrder("ITEM01", "ITEM02"));
             int pickList = (int)host.Result("picklist/generatepicklist", new { PickListProposalDocEntry = proposal })["DocEntry"];
@@ -161,7 +161,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W05_Moves_ChangeTheStockTheyName()
+        public void Moves_ChangeTheStockTheyName()
         {
             var baseDoc = new { BaseType = "PurchaseOrder", BaseEntry = 1 };
             Ok("move/changequalitystatus", new { inventoryKeyCollection = new[] { 3 }, newQualityStatusCode = "RELEASED" });
@@ -187,7 +187,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W06_MoveOrders_CreateGetAndClose()
+        public void MoveOrders_CreateGetAndClose()
         {
             var line = new { ItemCode = "ITEM03", Quantity = 2, SourceLocationCode = "A-02-01", DestinationLocationCode = "B-02-01" };
             int order = (int)host.Result("moveorder/createmoveorder", new { Lines = new[] { line } })["DocEntry"];
@@ -201,7 +201,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W07_SalesOrders_AddLockAndClose()
+        public void SalesOrders_AddLockAndClose()
         {
             int order = AddSalesOrder("ITEM01");
             var lockKey = host.Result("salesorder/addorupdateinventorylocking", new { SalesOrderDocEntry = order, ItemCode = "ITEM01", Qty = 2 })["LockInternalKey"];
@@ -218,7 +218,7 @@ namespace BackEnd.Tests
         [InlineData("purchaseorder/closepurchaseorder", "purchaseorder/closeallpurchaseorders", BrokerFixture.Company)]
         [InlineData("productionorder/closeproductionorder", "productionorder/closeallproductionorders", "DEMO_SMALL")]
         [InlineData("stocktransferrequest/closestocktransferrequest", "stocktransferrequest/closeallstocktransferrequests", BrokerFixture.Company)]
-        public void W08_W09_W10_Documents_CloseOneThenAll(string closeOne, string closeAll, string company)
+        public void Documents_CloseOneThenAll(string closeOne, string closeAll, string company)
         {
             Ok(closeOne, new { DocEntry = 1 }, company);
             Assert.Contains("closed", Error(closeOne, new { DocEntry = 1 }, company));
@@ -228,7 +228,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W11_W13_PurchaseDeliveryNote_MakesLogisticUnitsThatPrint()
+        public void PurchaseDeliveryNote_MakesLogisticUnitsThatPrint()
         {
             var units = new[] { new { ItemCode = "ITEM05", Quantity = 4 }, new { ItemCode = "ITEM06", Quantity = 2 } };
             JToken result = host.Result("purchasedeliverynote/addpurchasedeliverynotelistoflogisticunits", new { CardCode = "V001", StorageLocationCode = "R-01", LogisticUnits = units });
@@ -239,7 +239,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W12_ManufacturingRequest_ReceivesOnAnOpenProductionOrder()
+        public void ManufacturingRequest_ReceivesOnAnOpenProductionOrder()
         {
             JToken result = host.Result("beasintegration/processbeasrequest", new { ProductionOrderDocEntry = 1, Quantity = 5, LocationCode = "R-02" });
             Assert.True((int)result["DocEntry"] > 0);
@@ -248,7 +248,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W14_DirectCycleCounts_SetTheCountedStock()
+        public void DirectCycleCounts_SetTheCountedStock()
         {
             Ok("cyclecount/directcyclecountitemonlocation", new { ItemCode = "ITEM09", LocationCode = "Z-01", CountedQuantity = 3 });
             var move = new { ItemCode = "ITEM09", Quantity = 3, SourceLocationCode = "Z-01", DestinationLocationCode = "Z-02" };
@@ -259,7 +259,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void W15_Feedback_CountsWhileActiveAndSavesAtMostHourly()
+        public void Feedback_CountsWhileActiveAndSavesAtMostHourly()
         {
             WMSFeedbackController.GetFunctionCallCountersAndClear(BrokerFixture.Company);
             host.Result("logisticunitid/generatenewlogisticunitsscc");

@@ -469,10 +469,10 @@ namespace WMSBLL
             return this.PmxMoveProvider.MovePartialLuidToLocation(session, movePartialLuidToLocationParams);
         }
 
-        public MovePartialLuidToLocationWithBaseDocResult MovePartialLuidToLocationWithBaseDoc(BLRequestContext request, MovePartialLuidToLocationWithBaseDocParams MovePartialLuidToLocationWithBaseDocParams)
+        public MovePartialLuidToLocationWithBaseDocResult MovePartialLuidToLocationWithBaseDoc(BLRequestContext request, MovePartialLuidToLocationWithBaseDocParams movePartialLuidToLocationWithBaseDocParams)
         {
             ConnectionParams session = this.Sessions[request.AuthenticationContext];
-            return this.PmxMoveProvider.MovePartialLuidToLocationWithBaseDoc(session, MovePartialLuidToLocationWithBaseDocParams);
+            return this.PmxMoveProvider.MovePartialLuidToLocationWithBaseDoc(session, movePartialLuidToLocationWithBaseDocParams);
         }
 
         public void MakeMoveFromMoveOrder(BLRequestContext request, MakeMoveFromMoveOrderParams makeMoveFromMoveOrderParams)
